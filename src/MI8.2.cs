@@ -300,8 +300,6 @@ namespace tormeria
             }
             //100Hz
             diff = Math.Abs(int.Parse(setFreqString.Substring(3, 1)) - int.Parse(curFreqString.Substring(3, 1)));
-            // The direction is always +1 here, so this knob only ever turns one way, by the digit
-            // difference.
             for (int i = 0; i < diff; i++)
             {
                 comm.type = "ROTARY";
@@ -309,7 +307,7 @@ namespace tormeria
                 comm.command = 7;
                 comm.step = .02;
                 comm.arg_number = 451;
-                comm.value = 1;
+                comm.value = GetValue(int.Parse(curFreqString.Substring(3, 1)), int.Parse(setFreqString.Substring(3, 1)));
                 VoiceAttackPlugin.SetImportFIle(comm, true);
             }
         }
@@ -492,6 +490,13 @@ namespace tormeria
         }
         public static void MainStartup(dynamic vaProxy)
         {
+            // R-863 knob positions in knob order: 100-149 and 220-399 MHz, then the 1 kHz pairs.
+            c_100mhz = new List<string> { "10", "11", "12", "13", "14" };
+            for (int i = 22; i <= 39; i++)
+            {
+                c_100mhz.Add(i.ToString());
+            }
+            c_1khz = new List<string> { "00", "25", "50", "75" };
         }
         /// <summary>
         /// Returns the step direction for one knob: -1 to go down, 1 to go up, 0 when the values

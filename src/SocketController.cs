@@ -47,7 +47,7 @@ namespace tormeria
 
 
         //Disconnect Server
-        private static void Disconnect()
+        public static void Disconnect()
         {
             server.Stop();
             
