@@ -67,7 +67,15 @@ namespace tormeria
             TcpListener listener = (TcpListener)ar.AsyncState;
             // A new connection replaces any earlier client, so only the most recent connection is
             // read from.
-            clientDcs = new ServerClient(listener.EndAcceptTcpClient(ar));
+            // Once the server is stopped the pending accept ends with no client to take.
+            try
+            {
+                clientDcs = new ServerClient(listener.EndAcceptTcpClient(ar));
+            }
+            catch (ObjectDisposedException)
+            {
+                return;
+            }
             
             // Accepting is re-armed after each connection so that a restarted client can
             // reconnect.
