@@ -65,11 +65,12 @@ namespace tormeria
         private static void AcceptTcpClient(IAsyncResult ar)
         {
             TcpListener listener = (TcpListener)ar.AsyncState;
-            // A new connection replaces any earlier client, so only the most recent connection is
-            // read from.
+            // A new connection closes and replaces any earlier client, so only the most recent
+            // connection is read from.
             // Once the server is stopped the pending accept ends with no client to take.
             try
             {
+                clientDcs?.tcp.Close();
                 clientDcs = new ServerClient(listener.EndAcceptTcpClient(ar));
             }
             catch (ObjectDisposedException)
@@ -160,7 +161,7 @@ namespace tormeria
             NetworkStream stream = clientDcs.tcp.GetStream();
             if (stream.DataAvailable)
             {
-                StreamReader reader = new StreamReader(stream, true);
+                StreamReader reader = clientDcs.reader;
                string data = reader.ReadLine();
 
                 if (data != null)
@@ -175,10 +176,13 @@ namespace tormeria
     {
         public TcpClient tcp;
         public string clientName;
+        // One reader per connection, so that what it has buffered past a line is read next.
+        public StreamReader reader;
         public ServerClient(TcpClient clientSocket)
         {
             clientName = "DCS";
             tcp = clientSocket;
+            reader = new StreamReader(clientSocket.GetStream(), true);
         }
 
 

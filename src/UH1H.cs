@@ -220,8 +220,8 @@ namespace tormeria
 
 			do
 			{
-				// int.Parse throws if the difference is not a whole number.
-				int num4 = int.Parse(Math.Abs(VoiceAttackPlugin.mainData.adf.adffreq[0].freq - setFreq).ToString());
+				// A difference that is not a whole number is rounded to the nearest click.
+				int num4 = (int)Math.Round(Math.Abs(VoiceAttackPlugin.mainData.adf.adffreq[0].freq - setFreq));
 				int value;
 				if (VoiceAttackPlugin.mainData.adf.adffreq[0].freq > setFreq)
 				{
@@ -231,9 +231,9 @@ namespace tormeria
 				{
 					value = -1;
 				}
-				if (setFreq > 850)
+				if (setFreq >= 850)
 				{
-					// Above 850 the knob is treated as 10 units per click, and the loop ends once
+					// From 850 the knob is treated as 10 units per click, and the loop ends once
 					// the frequency is within 10 of the target instead of matching it exactly.
 					num4 /= 10;
 				}
@@ -248,7 +248,7 @@ namespace tormeria
 				// the high band.
 				Thread.Sleep(400);
 				VoiceAttackPlugin.GetFile(vaProxy);
-				if (setFreq > 850)
+				if (setFreq >= 850)
 				{
 					if (Math.Abs(VoiceAttackPlugin.mainData.adf.adffreq[0].freq - setFreq) < 10.0)
 					{

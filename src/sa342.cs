@@ -1,5 +1,6 @@
 using Newtonsoft.Json.Linq;
 using System;
+using System.Globalization;
 using System.Threading;
 
 namespace tormeria
@@ -48,7 +49,7 @@ namespace tormeria
         public static void Tune_uniform(double _setFreq,string _currentfreqstring, dynamic vaProxy)
         {
             ImportCommand c;
-            string _setFrequency = _setFreq.ToString();
+            string _setFrequency = _setFreq.ToString(CultureInfo.InvariantCulture);
 
             if(_setFreq <243 || _setFreq >= 399)
             {
@@ -194,14 +195,12 @@ namespace tormeria
                 VoiceAttackPlugin.SetImportFIle(c, true);
             }
 
-            // The last two characters are treated as one units value, so going from "0855" to
-            // "1200" takes 55 steps down on this wheel, after 1 step up on hundreds and 6 steps
-            // down on tens.
-            valcount = Math.Abs(Int32.Parse(Frequency.Substring(2, 2)) - Int32.Parse(current_freq_string.Substring(2, 2)));
+            // Units wheel, taken from character 2.
+            valcount = Math.Abs(Int32.Parse(Frequency.Substring(2, 1)) - Int32.Parse(current_freq_string.Substring(2, 1)));
             for (int i = 0; i < valcount; i++)
             {
                 int command = 0;
-                command = GetValue(Int32.Parse(current_freq_string.Substring(2, 2)), Int32.Parse(Frequency.Substring(2, 2)));
+                command = GetValue(Int32.Parse(current_freq_string.Substring(2, 1)), Int32.Parse(Frequency.Substring(2, 1)));
                 c = new ImportCommand("RADIO", (int)DCS_General.Devices.RADIO_RT446SCA32, (int)DCS_General.rt446Radiobutton.Units, .1, command);
                 VoiceAttackPlugin.SetImportFIle(c, true);
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net.Sockets;
@@ -110,12 +111,16 @@ namespace tormeria.Tests
             Assert.Equal(Times(1, "ROTARY 23 1 1").Concat(Times(2, "ROTARY 23 2 1")).Concat(Times(5, "ROTARY 23 3 1")).Concat(Times(1, "ROTARY 23 4 1")), Sent());
         }
 
-        [Fact]
-        public void Uh1hAdfTunesAndFindsTheSignal()
+        // A fractional difference is rounded to whole clicks; from 850 a click is 10 units.
+        [Theory]
+        [InlineData(300.0, 302, 1, 2, -1)]
+        [InlineData(300.4, 302, 1, 2, -1)]
+        [InlineData(900.0, 850, 4, 5, 1)]
+        public void Uh1hAdfTunesAndFindsTheSignal(double current, int set, int answerAfter, int clicks, int value)
         {
-            Proxy proxy = Run(State("UH-1H", adf0: 300.0), "adf", 302m,
-                answer: new Dictionary<int, string> { { 1, State("UH-1H", adf0: 302.0, signal: 95) } });
-            Assert.Equal(Times(2, "RADIO 27 3 -1"), Sent());
+            Proxy proxy = Run(State("UH-1H", adf0: current), "adf", set,
+                answer: new Dictionary<int, string> { { answerAfter, State("UH-1H", adf0: set, signal: 95) } });
+            Assert.Equal(Times(clicks, "RADIO 27 3 " + value), Sent());
             Assert.Equal(new[] { "Got It" }, proxy.messages);
         }
 
@@ -165,10 +170,21 @@ namespace tormeria.Tests
             Assert.Equal(new[] { "FM radio is OFf" }, proxy.messages);
         }
 
-        [Fact]
-        public void Sa342UniformTypesTheFrequency()
+        [Theory]
+        [InlineData("en-US")]
+        [InlineData("de-DE")]
+        public void Sa342UniformTypesTheFrequency(string culture)
         {
-            Run(State("SA342M"), "uniform", 251.5m);
+            CultureInfo before = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo(culture);
+            try
+            {
+                Run(State("SA342M"), "uniform", 251.5m);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = before;
+            }
             Assert.Equal(new[] { 7, 10, 6, 10, 15, 15, 3, 3 }.Select(b => "BUTTON 31 " + b + " 1"), Sent());
         }
 
@@ -182,8 +198,20 @@ namespace tormeria.Tests
         [Fact]
         public void Sa342AdfSetsManualAndTurnsTheWheels()
         {
-            Run(State("SA342Mistral", adfOn: false, adf0: 300.3), "adf", 410m);
-            Assert.Equal(new[] { "RADIO 21 3 1", "RADIO 21 5 1", "RADIO 21 6 1" }.Concat(Times(3, "RADIO 21 7 -1")), Sent());
+            Run(State("SA342Mistral", adfOn: false, adf0: 300.3), "adf", 415m);
+            Assert.Equal(new[] { "RADIO 21 3 1", "RADIO 21 5 1", "RADIO 21 6 1" }.Concat(Times(5, "RADIO 21 7 1")), Sent());
+        }
+
+        // A state line that reaches the plugin in two reads is read whole.
+        [Fact]
+        public void LineSplitAcrossReadsIsReadWhole()
+        {
+            string sa342 = State("SA342L", channel: 3);
+            dcs.Write(State("UH-1H") + "\n" + sa342.Substring(0, 40));
+            Thread.Sleep(150);
+            VoiceAttackPlugin.GetFile(new Proxy());
+            Run(sa342.Substring(40), "channel", number: 5);
+            Assert.Equal(Times(2, "ROTARY 28 2 1"), Sent());
         }
 
         [Fact]
