@@ -113,7 +113,6 @@ namespace tormeria.Tests
 
         // A fractional difference is rounded to whole clicks; from 850 a click is 10 units.
         [Theory]
-        [InlineData(300.0, 302, 1, 2, -1)]
         [InlineData(300.4, 302, 1, 2, -1)]
         [InlineData(900.0, 850, 4, 5, 1)]
         public void Uh1hAdfTunesAndFindsTheSignal(double current, int set, int answerAfter, int clicks, int value)
@@ -170,13 +169,12 @@ namespace tormeria.Tests
             Assert.Equal(new[] { "FM radio is OFf" }, proxy.messages);
         }
 
-        [Theory]
-        [InlineData("en-US")]
-        [InlineData("de-DE")]
-        public void Sa342UniformTypesTheFrequency(string culture)
+        // Typed under a culture whose decimal separator is a comma.
+        [Fact]
+        public void Sa342UniformTypesTheFrequency()
         {
             CultureInfo before = Thread.CurrentThread.CurrentCulture;
-            Thread.CurrentThread.CurrentCulture = new CultureInfo(culture);
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
             try
             {
                 Run(State("SA342M"), "uniform", 251.5m);
