@@ -45,8 +45,8 @@ namespace tormeria
                 return;
             }
             //Set VHF
-            int _currentmhzindex = (int)GetMI8MhzPos(_currentfreqstring, vaProxy);
-            int _setmhzindex = (int)GetMI8MhzPos(_setfreqstring, vaProxy);
+            int _currentmhzindex = GetMI8MhzPos(_currentfreqstring, vaProxy);
+            int _setmhzindex = GetMI8MhzPos(_setfreqstring, vaProxy);
             if (_setmhzindex < 0)
             {
                 vaProxy.SetText("SYSTEM_MESSAGE", "Invalid Frequency");
@@ -73,27 +73,27 @@ namespace tormeria
                     }
                 }
                 //Set khz.
-                int _setmhz1index = (int)GetMI81MhzPos(_currentfreqstring, vaProxy);
-                int _currentmhz1index = (int)GetMI81MhzPos(_setfreqstring, vaProxy);
-                if (_currentmhz1index < 0)
+                int _currentmhz1index = GetMI81MhzPos(_currentfreqstring, vaProxy);
+                int _setmhz1index = GetMI81MhzPos(_setfreqstring, vaProxy);
+                if (_setmhz1index < 0)
                 {
                     vaProxy.SetText("SYSTEM_MESSAGE", "Invalid Frequency");
                     vaProxy.ExecuteCommand("SYSTEM_MESSAGE");
                 }
                 else
                 {
-                    if (_currentmhz1index > _setmhz1index)
+                    if (_setmhz1index > _currentmhz1index)
                     {
-                        double _indexdiff = _currentmhz1index - _setmhz1index;
+                        double _indexdiff = _setmhz1index - _currentmhz1index;
                         for (int i = 0; i < _indexdiff; i++)
                         {
                             c = new ImportCommand("RADIO", 38, 7, .1, 1);
                             VoiceAttackPlugin.SetImportFIle(c, true);
                         }
                     }
-                    else if (_currentmhz1index < _setmhz1index)
+                    else if (_setmhz1index < _currentmhz1index)
                     {
-                        double _indexdiff = _setmhz1index - _currentmhz1index;
+                        double _indexdiff = _currentmhz1index - _setmhz1index;
                         for (int i = 0; i < _indexdiff; i++)
                         {
                             c = new ImportCommand("RADIO", 38, 7, .1, -1);
@@ -101,27 +101,27 @@ namespace tormeria
                         }
                     }
                     //set 100khz
-                    int _setmhz100kindex = (int)GetMI8100khzPos(_currentfreqstring, vaProxy);
-                    int _currentmhz100kindex = (int)GetMI8100khzPos(_setfreqstring, vaProxy);
-                    if (_currentmhz100kindex < 0)
+                    int _currentmhz100kindex = GetMI8100khzPos(_currentfreqstring, vaProxy);
+                    int _setmhz100kindex = GetMI8100khzPos(_setfreqstring, vaProxy);
+                    if (_setmhz100kindex < 0)
                     {
                         vaProxy.SetText("SYSTEM_MESSAGE", "Invalid Frequency");
                         vaProxy.ExecuteCommand("SYSTEM_MESSAGE");
                     }
                     else
                     {
-                        if (_currentmhz100kindex > _setmhz100kindex)
+                        if (_setmhz100kindex > _currentmhz100kindex)
                         {
-                            double _indexdiff = _currentmhz100kindex - _setmhz100kindex;
+                            double _indexdiff = _setmhz100kindex - _currentmhz100kindex;
                             for (int i = 0; i < _indexdiff; i++)
                             {
                                 c = new ImportCommand("RADIO", 38, 8, .1, 1);
                                 VoiceAttackPlugin.SetImportFIle(c, true);
                             }
                         }
-                        else if (_currentmhz100kindex < _setmhz100kindex)
+                        else if (_setmhz100kindex < _currentmhz100kindex)
                         {
-                            double _indexdiff = _setmhz100kindex - _currentmhz100kindex;
+                            double _indexdiff = _currentmhz100kindex - _setmhz100kindex;
                             for (int i = 0; i < _indexdiff; i++)
                             {
                                 c = new ImportCommand("RADIO", 38, 8, .1, -1);
@@ -129,27 +129,27 @@ namespace tormeria
                             }
                         }
                         //set 1k
-                        int _setmhz1kindex = (int)GetMI81khzPos(_currentfreqstring, vaProxy);
-                        int _currentmhz1kindex = (int)GetMI81khzPos(_setfreqstring, vaProxy);
-                        if (_currentmhz1kindex < 0)
+                        int _currentmhz1kindex = GetMI81khzPos(_currentfreqstring, vaProxy);
+                        int _setmhz1kindex = GetMI81khzPos(_setfreqstring, vaProxy);
+                        if (_setmhz1kindex < 0)
                         {
                             vaProxy.SetText("SYSTEM_MESSAGE", "Invalid Frequency");
                             vaProxy.ExecuteCommand("SYSTEM_MESSAGE");
                         }
                         else
                         {
-                            if (_currentmhz1kindex > _setmhz1kindex)
+                            if (_setmhz1kindex > _currentmhz1kindex)
                             {
-                                double _indexdiff = _currentmhz1kindex - _setmhz1kindex;
+                                double _indexdiff = _setmhz1kindex - _currentmhz1kindex;
                                 for (int i = 0; i < _indexdiff; i++)
                                 {
                                     c = new ImportCommand("RADIO", 38, 9, .1, 1);
                                     VoiceAttackPlugin.SetImportFIle(c, true);
                                 }
                             }
-                            else if (_currentmhz1kindex < _setmhz1kindex)
+                            else if (_setmhz1kindex < _currentmhz1kindex)
                             {
-                                double _indexdiff = _setmhz1kindex - _currentmhz1kindex;
+                                double _indexdiff = _currentmhz1kindex - _setmhz1kindex;
                                 for (int i = 0; i < _indexdiff; i++)
                                 {
                                     c = new ImportCommand("RADIO", 38, 9, .1, -1);
