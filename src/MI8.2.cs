@@ -311,7 +311,7 @@ namespace tormeria
                 VoiceAttackPlugin.SetImportFIle(comm, true);
             }
         }
-        public static void ActivateWeponsSystems(dynamic vaProxy)
+        public static void ActivateWeaponsSystems(dynamic vaProxy)
         {
             ImportCommand comm = new ImportCommand();
 

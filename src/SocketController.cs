@@ -6,7 +6,7 @@ using Newtonsoft.Json;
 
 namespace tormeria
 {
-    internal class Socketcontroller
+    internal class SocketController
     {
 
 
@@ -88,7 +88,7 @@ namespace tormeria
 
 
         //check whether DCS is connected
-        private static bool Isconnected(TcpClient c)
+        private static bool IsConnected(TcpClient c)
         {
             try
             {
@@ -132,15 +132,10 @@ namespace tormeria
 
 
         //incoming data
-        private static void OnincomingData(ServerClient c, string data)
+        private static void OnIncomingData(ServerClient c, string data)
         {
-            var datain = data;
-
-            AircraftData _data = new AircraftData();
             // Each line holds one complete JSON state, and it replaces mainData as a whole.
-            _data = JsonConvert.DeserializeObject<AircraftData>(datain);
-
-            VoiceAttackPlugin.mainData = _data;
+            VoiceAttackPlugin.mainData = JsonConvert.DeserializeObject<AircraftData>(data);
         }
 
         //socket loop
@@ -151,7 +146,7 @@ namespace tormeria
             if (clientDcs == null)
                 return;
 
-            if (!Isconnected(clientDcs.tcp))
+            if (!IsConnected(clientDcs.tcp))
             {
                 clientDcs.tcp.Close();
               
@@ -161,11 +156,10 @@ namespace tormeria
             NetworkStream stream = clientDcs.tcp.GetStream();
             if (stream.DataAvailable)
             {
-                StreamReader reader = clientDcs.reader;
-               string data = reader.ReadLine();
+               string data = clientDcs.reader.ReadLine();
 
                 if (data != null)
-                    OnincomingData(clientDcs, data);
+                    OnIncomingData(clientDcs, data);
                 
             }
         }

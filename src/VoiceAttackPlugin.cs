@@ -29,13 +29,13 @@ namespace tormeria
 
         public static void VA_Init1(dynamic vaProxy)
         {
-            Socketcontroller.ConnectServer();
+            SocketController.ConnectServer();
             MI8.MainStartup(vaProxy);
         }
 
         public static void VA_Exit1(dynamic vaProxy)
         {
-            Socketcontroller.Disconnect();
+            SocketController.Disconnect();
         }
 
         public static void VA_StopCommand()
@@ -76,7 +76,7 @@ namespace tormeria
                     case "uniform": MI8.Tune_uniform(freq, Radio("uniform").freq.ToString(), vaProxy); break;
                     case "channel": MI8.Tune_FoxmikeChannels(Radio("foxmike").channel, num, vaProxy); break;
                     case "adf": MI8.Tune_adf(freq, vaProxy); break;
-                    case "weapons": MI8.ActivateWeponsSystems(vaProxy); break;
+                    case "weapons": MI8.ActivateWeaponsSystems(vaProxy); break;
                     case "pod": MI8.Set_pod_variant(mainData.mi8.podvariant, num, vaProxy); break;
                     case "jettison": MI8.Jettison(mainData.mi8.esbrSelector, mainData.mi8.podvariant, num, vaProxy); break;
                 }
@@ -92,7 +92,7 @@ namespace tormeria
         //Send one command to DCS; a slow one waits so that the simulator takes it before the next.
         public static void SetImportFIle(ImportCommand cmd, bool fast)
         {
-            Socketcontroller.Broadcast(JsonConvert.SerializeObject(cmd), Socketcontroller.clientDcs);
+            SocketController.Broadcast(JsonConvert.SerializeObject(cmd), SocketController.clientDcs);
             if (!fast)
                 Thread.Sleep(100);
         }
@@ -100,7 +100,7 @@ namespace tormeria
         //Read the next cockpit state from DCS.
         public static void GetFile(dynamic vaProxy)
         {
-            Socketcontroller.SocketLoop();
+            SocketController.SocketLoop();
         }
     }
 }
