@@ -12,7 +12,7 @@ namespace tormeria
 		/// </summary>
 		public static void Tune_uniform(double _setFreq, double _currentfreq1, dynamic vaProxy)
 		{
-			int num = 0;
+			int clicks = 0;
 			if (_setFreq < 200.0 || _setFreq > 399.95)
 			{
 				vaProxy.SetText("SYSTEM_MESSAGE", "Invalid Frequency");
@@ -22,37 +22,37 @@ namespace tormeria
 			// Multiplying by 100 turns the frequency into a five-digit string with no decimal
 			// point, and every Substring below depends on that fixed width. Any input whose
 			// product has a fractional part makes int.Parse throw.
-			string text = int.Parse((_setFreq * 100.0).ToString()).ToString();
-			string text2 = int.Parse((_currentfreq1 * 100.0).ToString()).ToString();
+			string setDigits = int.Parse((_setFreq * 100.0).ToString()).ToString();
+			string currentDigits = int.Parse((_currentfreq1 * 100.0).ToString()).ToString();
 			// The last digit has to be 0 or 5 because the decimal knob only moves in 0.05 steps.
-			if (text.Substring(4, 1) != "0" && text.Substring(4, 1) != "5")
+			if (setDigits.Substring(4, 1) != "0" && setDigits.Substring(4, 1) != "5")
 			{
 				vaProxy.SetText("SYSTEM_MESSAGE", "Invalid Frequency");
 				vaProxy.ExecuteCommand("SYSTEM_MESSAGE");
 				return;
 			}
-			num = Math.Abs(int.Parse(text2.Substring(0, 2)) - int.Parse(text.Substring(0, 2)));
-			int value = GetValue(text2.Substring(0, 2), text.Substring(0, 2));
-			for (int i = 0; i < num; i++)
+			clicks = Math.Abs(int.Parse(currentDigits.Substring(0, 2)) - int.Parse(setDigits.Substring(0, 2)));
+			int value = GetValue(currentDigits.Substring(0, 2), setDigits.Substring(0, 2));
+			for (int i = 0; i < clicks; i++)
 			{
 				// GetValue returns +1 when the target is higher, and it is negated here, so on
 				// this device a negative value raises the frequency.
 				ImportCommand cmd = new ImportCommand("RADIO", 22, 2, 0.1, value * -1);
 				VoiceAttackPlugin.SetImportFIle(cmd, fast: true);
 			}
-			num = Math.Abs((short)int.Parse(text2.Substring(2, 1)) - (short)int.Parse(text.Substring(2, 1)));
-			value = GetValue(text2.Substring(2, 1), text.Substring(2, 1));
-			for (int j = 0; j < num; j++)
+			clicks = Math.Abs(int.Parse(currentDigits.Substring(2, 1)) - int.Parse(setDigits.Substring(2, 1)));
+			value = GetValue(currentDigits.Substring(2, 1), setDigits.Substring(2, 1));
+			for (int j = 0; j < clicks; j++)
 			{
 				ImportCommand cmd2 = new ImportCommand("RADIO", 22, 3, 0.1, value * -1);
 				VoiceAttackPlugin.SetImportFIle(cmd2, fast: true);
 			}
-			num = Math.Abs(int.Parse(text2.Substring(3, 2)) - int.Parse(text.Substring(3, 2)));
-			value = GetValue(text2.Substring(3, 2), text.Substring(3, 2));
+			clicks = Math.Abs(int.Parse(currentDigits.Substring(3, 2)) - int.Parse(setDigits.Substring(3, 2)));
+			value = GetValue(currentDigits.Substring(3, 2), setDigits.Substring(3, 2));
 			// Example: going from 25 to 35 on the decimal knob is a difference of 10, which is 2
 			// clicks.
-			num /= 5;
-			for (int k = 0; k < num; k++)
+			clicks /= 5;
+			for (int k = 0; k < clicks; k++)
 			{
 				ImportCommand cmd3 = new ImportCommand("RADIO", 22, 4, 0.1, value * -1);
 				VoiceAttackPlugin.SetImportFIle(cmd3, fast: true);
@@ -104,16 +104,16 @@ namespace tormeria
 				cmd.command = 2;
 				cmd.arg_number = 32;
 				cmd.value = GetValue(currentFreq.Substring(1, 1), setFreq.Substring(1, 1));
-				int num2 = Math.Abs((short)int.Parse(currentFreq.Substring(1, 1)) - (short)int.Parse(setFreq.Substring(1, 1)));
-				for (int j = 0; j < num2; j++)
+				int mhzClicks = Math.Abs(int.Parse(currentFreq.Substring(1, 1)) - int.Parse(setFreq.Substring(1, 1)));
+				for (int j = 0; j < mhzClicks; j++)
 				{
 					VoiceAttackPlugin.SetImportFIle(cmd, fast: true);
 				}
 				cmd.command = 1;
 				cmd.arg_number = 31;
 				cmd.value = GetValue(currentFreq.Substring(0, 1), setFreq.Substring(0, 1));
-				num2 = Math.Abs((short)int.Parse(currentFreq.Substring(0, 1)) - (short)int.Parse(setFreq.Substring(0, 1)));
-				for (int k = 0; k < num2; k++)
+				mhzClicks = Math.Abs(int.Parse(currentFreq.Substring(0, 1)) - int.Parse(setFreq.Substring(0, 1)));
+				for (int k = 0; k < mhzClicks; k++)
 				{
 					VoiceAttackPlugin.SetImportFIle(cmd, fast: true);
 				}
@@ -123,16 +123,16 @@ namespace tormeria
 				cmd.command = 1;
 				cmd.arg_number = 31;
 				cmd.value = GetValue(currentFreq.Substring(0, 1), setFreq.Substring(0, 1));
-				int num3 = Math.Abs((short)int.Parse(currentFreq.Substring(0, 1)) - (short)int.Parse(setFreq.Substring(0, 1)));
-				for (int l = 0; l < num3; l++)
+				int mhzClicks = Math.Abs(int.Parse(currentFreq.Substring(0, 1)) - int.Parse(setFreq.Substring(0, 1)));
+				for (int l = 0; l < mhzClicks; l++)
 				{
 					VoiceAttackPlugin.SetImportFIle(cmd, fast: true);
 				}
 				cmd.command = 2;
 				cmd.arg_number = 32;
 				cmd.value = GetValue(currentFreq.Substring(1, 1), setFreq.Substring(1, 1));
-				num3 = Math.Abs((short)int.Parse(currentFreq.Substring(1, 1)) - (short)int.Parse(setFreq.Substring(1, 1)));
-				for (int m = 0; m < num3; m++)
+				mhzClicks = Math.Abs(int.Parse(currentFreq.Substring(1, 1)) - int.Parse(setFreq.Substring(1, 1)));
+				for (int m = 0; m < mhzClicks; m++)
 				{
 					VoiceAttackPlugin.SetImportFIle(cmd, fast: true);
 				}
@@ -140,17 +140,17 @@ namespace tormeria
 			cmd.command = 3;
 			cmd.arg_number = 33;
 			cmd.value = GetValue(currentFreq.Substring(2, 1), setFreq.Substring(2, 1));
-			int num4 = Math.Abs((short)int.Parse(currentFreq.Substring(2, 1)) - (short)int.Parse(setFreq.Substring(2, 1)));
-			for (int n = 0; n < num4; n++)
+			int khzClicks = Math.Abs(int.Parse(currentFreq.Substring(2, 1)) - int.Parse(setFreq.Substring(2, 1)));
+			for (int n = 0; n < khzClicks; n++)
 			{
 				VoiceAttackPlugin.SetImportFIle(cmd, fast: true);
 			}
 			cmd.command = 4;
 			cmd.arg_number = 34;
 			cmd.value = GetValue(currentFreq.Substring(3, 1), setFreq.Substring(3, 1));
-			num4 = Math.Abs((short)int.Parse(currentFreq.Substring(3, 1)) - (short)int.Parse(setFreq.Substring(3, 1)));
-			num4 /= 5;
-			for (int num5 = 0; num5 < num4; num5++)
+			khzClicks = Math.Abs(int.Parse(currentFreq.Substring(3, 1)) - int.Parse(setFreq.Substring(3, 1)));
+			khzClicks /= 5;
+			for (int i = 0; i < khzClicks; i++)
 			{
 				VoiceAttackPlugin.SetImportFIle(cmd, fast: true);
 			}
@@ -163,44 +163,44 @@ namespace tormeria
 		public static void Tune_adf(double setFreq, double current_freq, dynamic vaProxy)
 		{
 			ImportCommand cmd = new ImportCommand();
-			int num = 0;
-			int num2 = 0;
+			int currentBand = 0;
+			int setBand = 0;
 			if (current_freq < 400.0)
 			{
-				num = -1;
+				currentBand = -1;
 			}
 			else if (current_freq < 850.0)
 			{
-				num = 0;
+				currentBand = 0;
 			}
 			else
 			{
-				num = 1;
+				currentBand = 1;
 			}
 			if (setFreq < 400.0)
 			{
-				num2 = -1;
+				setBand = -1;
 			}
 			else if (setFreq < 850.0)
 			{
-				num2 = 0;
+				setBand = 0;
 			}
 			else
 			{
-				num2 = 1;
+				setBand = 1;
 			}
-			if (num2 != num)
+			if (setBand != currentBand)
 			{
 				cmd.type = "ROTARY";
 				cmd.device = 27;
 				cmd.step = 1;
 				cmd.command = 2;
 				cmd.arg_number = 38;
-				cmd.value = GetValue(num.ToString(), num2.ToString());
+				cmd.value = GetValue(currentBand.ToString(), setBand.ToString());
 				// Each band step is one switch click. For example, going from band -1 to band 1
 				// takes 2 clicks, with 600 ms between them.
-				int num3 = Math.Abs(num - num2);
-				for (int i = 0; i < num3; i++)
+				int bandClicks = Math.Abs(currentBand - setBand);
+				for (int i = 0; i < bandClicks; i++)
 				{
 					VoiceAttackPlugin.SetImportFIle(cmd, fast: false);
 					Thread.Sleep(600);
@@ -221,7 +221,7 @@ namespace tormeria
 			do
 			{
 				// A difference that is not a whole number is rounded to the nearest click.
-				int num4 = (int)Math.Round(Math.Abs(VoiceAttackPlugin.mainData.adf.adffreq[0].freq - setFreq));
+				int clicks = (int)Math.Round(Math.Abs(VoiceAttackPlugin.mainData.adf.adffreq[0].freq - setFreq));
 				int value;
 				if (VoiceAttackPlugin.mainData.adf.adffreq[0].freq > setFreq)
 				{
@@ -235,9 +235,9 @@ namespace tormeria
 				{
 					// From 850 the knob is treated as 10 units per click, and the loop ends once
 					// the frequency is within 10 of the target instead of matching it exactly.
-					num4 /= 10;
+					clicks /= 10;
 				}
-				for (int j = 0; j < num4; j++)
+				for (int j = 0; j < clicks; j++)
 				{
 					cmd = new ImportCommand("RADIO", 27, 3, 0.02, value);
 					VoiceAttackPlugin.SetImportFIle(cmd, fast: false);
