@@ -1,4 +1,3 @@
-using Newtonsoft.Json.Linq;
 using System;
 using System.Globalization;
 using System.Threading;
@@ -65,9 +64,9 @@ namespace tormeria
             {
                 int command = 0;
                 if (i == 3) continue;
-                int Value = Int16.Parse(_setFrequency.Substring(i, 1));
+                int digit = Int16.Parse(_setFrequency.Substring(i, 1));
 
-                switch (Value)
+                switch (digit)
                 {
                     case 0:
                         command = (int)DCS_General.rt171radioButton.rt171_Button0;
@@ -179,9 +178,9 @@ namespace tormeria
             valcount = Math.Abs(Int32.Parse(Frequency.Substring(0, 1)) - Int32.Parse(current_freq_string.Substring(0, 1)));
             for (int i = 0; i < valcount; i++)
             {
-                int command = 0;
-                command = GetValue(Int32.Parse(current_freq_string.Substring(0, 1)), Int32.Parse(Frequency.Substring(0, 1)));
-                c = new ImportCommand("RADIO", (int)DCS_General.Devices.RADIO_RT446SCA32, (int)DCS_General.rt446Radiobutton.Hundreds, .1, command);
+                int up_down = 0;
+                up_down = GetValue(Int32.Parse(current_freq_string.Substring(0, 1)), Int32.Parse(Frequency.Substring(0, 1)));
+                c = new ImportCommand("RADIO", (int)DCS_General.Devices.RADIO_RT446SCA32, (int)DCS_General.rt446Radiobutton.Hundreds, .1, up_down);
                 VoiceAttackPlugin.SetImportFIle(c, true);             
             }
 
@@ -189,9 +188,9 @@ namespace tormeria
             valcount = Math.Abs(Int32.Parse(Frequency.Substring(1, 1)) - Int32.Parse(current_freq_string.Substring(1, 1)));
             for (int i = 0; i < valcount; i++)
             {
-                int command = 0;
-                command = GetValue(Int32.Parse(current_freq_string.Substring(1, 1)), Int32.Parse(Frequency.Substring(1, 1)));
-                c = new ImportCommand("RADIO", (int)DCS_General.Devices.RADIO_RT446SCA32, (int)DCS_General.rt446Radiobutton.Tens, .1, command);
+                int up_down = 0;
+                up_down = GetValue(Int32.Parse(current_freq_string.Substring(1, 1)), Int32.Parse(Frequency.Substring(1, 1)));
+                c = new ImportCommand("RADIO", (int)DCS_General.Devices.RADIO_RT446SCA32, (int)DCS_General.rt446Radiobutton.Tens, .1, up_down);
                 VoiceAttackPlugin.SetImportFIle(c, true);
             }
 
@@ -199,9 +198,9 @@ namespace tormeria
             valcount = Math.Abs(Int32.Parse(Frequency.Substring(2, 1)) - Int32.Parse(current_freq_string.Substring(2, 1)));
             for (int i = 0; i < valcount; i++)
             {
-                int command = 0;
-                command = GetValue(Int32.Parse(current_freq_string.Substring(2, 1)), Int32.Parse(Frequency.Substring(2, 1)));
-                c = new ImportCommand("RADIO", (int)DCS_General.Devices.RADIO_RT446SCA32, (int)DCS_General.rt446Radiobutton.Units, .1, command);
+                int up_down = 0;
+                up_down = GetValue(Int32.Parse(current_freq_string.Substring(2, 1)), Int32.Parse(Frequency.Substring(2, 1)));
+                c = new ImportCommand("RADIO", (int)DCS_General.Devices.RADIO_RT446SCA32, (int)DCS_General.rt446Radiobutton.Units, .1, up_down);
                 VoiceAttackPlugin.SetImportFIle(c, true);
 
             }
