@@ -182,29 +182,29 @@ namespace tormeria
         }
         public static int GetMI81khzPos(string _freq, dynamic vaProxy)
         {
-            string _mhz;
+            string _khz;
             // Characters from index 5 on are the 1 kHz pair. A frequency string too short to have
             // them is treated as "00". A single digit is padded, e.g. "125.51" gives "10".
             if (_freq.Length < 6)
             {
-                _mhz = "00";
+                _khz = "00";
             }
             else if (_freq.Length < 7)
             {
-                _mhz = _freq.Substring(5, 1) + "0";
+                _khz = _freq.Substring(5, 1) + "0";
             }
             else
             {
-                _mhz = _freq.Substring(5, 2);
+                _khz = _freq.Substring(5, 2);
             }
-            int _mhzpos = 0;
+            int _khzpos = 0;
             foreach (string value in c_1khz)
             {
-                if (value == _mhz)
+                if (value == _khz)
                 {
-                    return _mhzpos;
+                    return _khzpos;
                 }
-                _mhzpos++;
+                _khzpos++;
             }
             return -1;
         }
@@ -218,20 +218,20 @@ namespace tormeria
         }
         public static int GetMI8100khzPos(string _freq, dynamic vaProxy)
         {
-            string _mhz;
+            string _khz;
             // The character at index 4 is the 100 kHz digit, e.g. "125.5" gives "5". A shorter
             // string, such as a whole number, counts as 0.
             if (_freq.Length >= 5)
             {
-                _mhz = _freq.Substring(4, 1);
+                _khz = _freq.Substring(4, 1);
             }
             else
             {
-                _mhz = "0";
+                _khz = "0";
 
             }
-            int _mhzpos = Int16.Parse(_mhz);
-            return _mhzpos;
+            int _khzpos = Int16.Parse(_khz);
+            return _khzpos;
         }
         public static void Tune_adf(double setFreq, dynamic vaProxy)
         {
