@@ -6,7 +6,7 @@ namespace tormeria
 {
     /// <summary>
     /// The class that VoiceAttack loads: it keeps the cockpit state that DCS sends and runs the
-    /// job that a voice command's context names for the aircraft in that state.
+    /// procedure that a voice command's context names for the aircraft in that state.
     /// </summary>
     public class VoiceAttackPlugin
     {
